@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum InAppType
+{
+	Freeride,
+	Outdoor,
+	Pony,
+	ChallangePack
+}
