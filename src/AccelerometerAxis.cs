@@ -17,7 +17,7 @@ public class AccelerometerAxis : MonoBehaviour, IInputAxis
 
     protected void Update()
     {
-        delta.x = Input.acceleration.x * sensitivity;
+        delta.x = Input.acceleration.x * sensitivity * bugfixMultiplier;
         if ( Input.GetKey(KeyCode.LeftArrow) )
         {
             delta.x = -0.1f;

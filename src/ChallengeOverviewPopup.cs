@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Challenge list for the current riding hall's group. At Home it also lists the challenge pack
+/// Challenge list for the current riding hall's group. In the home riding hall it also lists the challenge pack
 /// once that pack has been bought.
 /// </summary>
 public class ChallengeOverviewPopup : ScrollableList
@@ -76,7 +76,7 @@ public class ChallengeOverviewPopup : ScrollableList
 
     bool IsChallengePack( GateChallenge _challenge )
     {
-        return ridingHall.challengeGroup == ChallengeGroup.Home
+        return ridingHall.challengeGroup == ChallengeGroup.Ridinghall
                 && _challenge.challengeGroup == ChallengeGroup.ChallengePack
                 && Game.IsProductAvailable(InAppType.ChallangePack);
     }

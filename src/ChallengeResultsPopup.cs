@@ -29,8 +29,8 @@ public class ChallengeResultsPopup : MonoBehaviour
         ui.Update();
 
         InfoTextPopup infoTextPopup = GetComponentInChildren<InfoTextPopup>();
-		// Random.Range with ints excludes the upper bound. With 4 tips, this picks TIP_1 to TIP_3.
-		int rand = UnityEngine.Random.Range(1, numRandomTips);
+		// Random.Range with ints excludes the upper bound. With 4 tips, this picks TIP_1 to TIP_4.
+		int rand = UnityEngine.Random.Range(1, numRandomTips + 1);
 		infoTextPopup.Setup(Portrait.Riding, "TIP_" + rand);
     }
 

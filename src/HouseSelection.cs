@@ -301,12 +301,12 @@ public class HouseSelection : Level
     }
 
     /// <summary>
-    /// The ride selection is marked by an InAppConnection whose type is None.
+    /// The ride selection is marked by an InAppConnection whose type is Freeride.
     /// </summary>
     bool IsRideSelection(House _house)
     {
         InAppConnection connection = _house.GetComponent<InAppConnection>();
-        if (connection != null && connection.inAppType == InAppType.None)
+        if (connection != null && connection.inAppType == InAppType.Freeride)
         {
             Debug.Log("clicked house is rideselection");
             return true;

@@ -119,8 +119,8 @@ public class QuickBuyPopup : MonoBehaviour {
 		Debug.Log("quickbuy completed: productId=" + _productId + " valid=" + _valid);
 		if(_valid)
 		{
-			// A valid purchase may also be noticed by Update through ownership polling, so
-			// OnQuickBuyCompleted can be reached from both paths.
+			// Update's ownership poll is stopped first, so the purchase completes only once.
+			enabled = false;
 			Game.OnQuickBuyCompleted();		
 		
 			StorePopup.storeHandler.OnProductPurchased(_productId);

@@ -46,14 +46,13 @@ public class SaveData : ISaveGame
 	
 	public void SavegameMigration()
 	{
-		// Resizes to exactly six entries, keeping old flags. A longer old array would overflow the
-		// copy loop, since update has only six slots.
+		// Resizes to exactly six entries, keeping at most the first six old flags.
 		if(hasSeenRiding.Length != 6)
 		{
 			Debug.LogWarning("savegame migration: updating hasSeenRiding");
 			
 			bool[] update = new bool[6];
-			for(int i=0; i < hasSeenRiding.Length; i++)
+			for(int i=0; i < hasSeenRiding.Length && i < update.Length; i++)
 			{
 				update[i] = hasSeenRiding[i];
 			}
@@ -157,8 +156,8 @@ public class SaveData : ISaveGame
     }
 
     /// <summary>
-    /// Only one coin is added even if a single delta skips several levels. Saves on every call,
-    /// including negative or zero deltas.
+    /// One coin is added per level gained, also when a single delta skips several levels. Saves on
+    /// every call, including negative or zero deltas.
     /// </summary>
     public void AddXp(int _delta) {
 		int oldLevel = XP.GetLevelFromXp(m_xp);
@@ -172,8 +171,8 @@ public class SaveData : ISaveGame
 		
 		if(levelUp)
 		{
-			Debug.Log("user has reached new level... so give him a coin");
-			AddMoney(1);
+			Debug.Log("user has reached new level... so give him a coin per level");
+			AddMoney(newLevel - oldLevel);
 		}
 		
 		Game.Save();
@@ -188,10 +187,13 @@ public class SaveData : ISaveGame
     }
 
     /// <summary>
-    /// No lower bound; a negative delta can push money below zero.
+    /// No lower bound; a negative delta can push money below zero. Positive deltas count as
+    /// collected coins for the achievements.
     /// </summary>
     public void AddMoney(int _delta) {
         m_money += _delta;
+        if (_delta > 0)
+            achievementData.numCollectedCoins += _delta;
     }
 
     //challenges

@@ -56,7 +56,7 @@ public class SaveGameList : MonoBehaviour
 		
 		foreach(SaveGameSlot slot in slots)
 		{
-			// A slot counts as filled whenever its file exists, even if loading it fails later.
+			// A slot counts as filled when its file exists; BuildList empties it again if loading fails.
 			slot.isEmpty = !SaveGameManager.DoesFileExist(slot.fileName);
 			if(!slot.isEmpty)
 				count++;
@@ -93,10 +93,11 @@ public class SaveGameList : MonoBehaviour
 			{
 				SaveData data = (SaveData)SaveGameManager.LoadSaveGame(slot.fileName, typeof(SaveData));
 						
-				// A file that exists but cannot be loaded is shown as empty, yet isEmpty stays
-				// false, so selecting it loads rather than creates.
+				// A file that exists but cannot be loaded counts as empty, so selecting it starts
+				// a new game there instead of loading it.
 				if(data == null)
 				{
+					slot.isEmpty = true;
 					Debug.LogError("savegame seems to be corrupted: " + slot.fileName);
 					
 					text.SetLocalizedText("SAVESLOT_EMPTY");

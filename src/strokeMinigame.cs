@@ -500,8 +500,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 
 		horse.energy += currentVariation.rewardEnergy;
 		saveData.AddXp(currentVariation.rewardXP);
-		// Exact equality is used. If energy passes MAX_ENERGY without clamping, this message is
-		// skipped.
+		// Exact equality works because Horse clamps energy at MAX_ENERGY.
 		if (horse.energy == Horse.MAX_ENERGY && !saveData.hasSeenEnergyFullMessage)
 		{
 			saveData.hasSeenEnergyFullMessage = true;

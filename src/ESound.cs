@@ -1,0 +1,8 @@
+public enum ESound
+{
+	None,
+	OpenWheelchair,
+	NailCollect02,
+	GatePassed,
+	GateFailed
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameObjectLinkedList : MonoBehaviour
+{
+	public GameObject prev;
+	public GameObject next;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class House : MonoBehaviour
+{
+	public string levelName = "";
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a class that SaveGameManager writes and reads.
+/// </summary>
+public interface ISaveGame
+{
+}

@@ -1,0 +1,5 @@
+public interface IStoreUpdateHandler
+{
+	void OnProductRestored(string _productId);
+	void OnProductPurchased(string _productId);
+}

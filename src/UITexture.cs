@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UITexture : UIElement
+{
+	public Texture2D texture;
+}
