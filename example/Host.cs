@@ -138,11 +138,14 @@ public static class Host
 		UITextField text = _t.GetComponent<UITextField>();
 		if (button != null)
 		{
-			UITextField label = _t.GetComponentInChildren<UITextField>();
-			string caption = label != null && label.text != _t.name ? ": " + label.text : "";
+			Transform label = _t.Find("label");
+			string caption = label != null && label.GetComponent<UITextField>().text != _t.name ? ": " + label.GetComponent<UITextField>().text : "";
 			_sb.AppendLine("  [" + _t.name + caption + "]" + (button.state != ButtonState.Normal ? " " + button.state : ""));
 		}
-		else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && _t.parent.GetComponent<UIButton>() == null)
+		UIProgressBar bar = _t.GetComponent<UIProgressBar>();
+		if (bar != null)
+			_sb.AppendLine("  " + _t.name + ": " + Mathf.RoundToInt(bar.fill * 100) + "%");
+		else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && _t.name != "label")
 			_sb.AppendLine("  " + _t.name + ": " + text.text);
 		foreach (Transform child in _t)
 			Describe(child, _sb);

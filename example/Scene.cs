@@ -71,11 +71,15 @@ public static partial class Scene
 		return box;
 	}
 
-	static Popup PopupPrefab(PopupType _type, bool _close = true)
+	/// <summary>A pausing popup has no slide animation: OnClosePopup waits for it in scaled time.</summary>
+	static Popup PopupPrefab(PopupType _type, bool _close = true, bool _pause = false)
 	{
-		GameObject root = Go("Popup" + _type, null, typeof(UIElement), typeof(UIAnimation));
+		GameObject root = Go("Popup" + _type, null, typeof(UIElement));
+		if (!_pause)
+			root.AddComponent<UIAnimation>();
 		Popup popup = root.AddComponent<Popup>();
 		popup.type = _type;
+		popup.pauseOnOpen = _pause;
 		if (_close)
 			Button("CloseButton", root, "OnClosePopup");
 		Engine.RegisterResource("popups/Popup" + _type, root);

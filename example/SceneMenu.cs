@@ -6,6 +6,7 @@ public static partial class Scene
 	static GameObject MenuRoot()
 	{
 		GameObject root = Go("MenuController", null, typeof(AudioSource), typeof(MusicTheme));
+		root.GetComponent<AudioSource>().clip = new AudioClip();
 		Go("FullscreenRect", root, typeof(FullscreenRect));
 		GameObject menu = Go("uiMenu", root);
 		Text("title", menu, "Horse Farm");
@@ -50,6 +51,7 @@ public static partial class Scene
 	static GameObject GameRoot()
 	{
 		GameObject root = Go("Game", null, typeof(Game), typeof(SaveGameHelper), typeof(AudioSource), typeof(SoundPlayer));
+		root.GetComponent<AudioSource>().clip = new AudioClip();
 		int id = 0;
 		Add<CollectMoneyAchievement>("collectMoney", root).numCollected = 1;
 		Add<BuyPimpItemAchievement>("buySaddle", root).locaId = "AC_HORSE_SADDLE";
@@ -87,12 +89,10 @@ public static partial class Scene
 		InfoText(infoText);
 		Button("ContinueButton", infoText, "OnCloseSelf");
 
-		Popup image = PopupPrefab(PopupType.InfoImage);
-		image.pauseOnOpen = true;
+		Popup image = PopupPrefab(PopupType.InfoImage, true, true);
 		Add<UITexture>("image", image.gameObject);
 
-		Popup shop = PopupPrefab(PopupType.Shop);
-		shop.pauseOnOpen = true;
+		Popup shop = PopupPrefab(PopupType.Shop, true, true);
 		StorePopup store = shop.gameObject.AddComponent<StorePopup>();
 		store.listRoot = Go("list", shop.gameObject).transform;
 		store.rowPrefab = Go("StoreRow", null);
@@ -102,11 +102,9 @@ public static partial class Scene
 		Button("RestoreButton", shop.gameObject, "OnRestoreClicked");
 
 		Popup deco = PopupPrefab(PopupType.Decoration);
-		deco.pauseOnOpen = true;
 		Text("title", deco.gameObject, "Saddle house shop");
 
 		Popup achievements = PopupPrefab(PopupType.Achievements);
-		achievements.pauseOnOpen = true;
 		AchievementsPopup list = achievements.gameObject.AddComponent<AchievementsPopup>();
 		list.listRoot = Go("list", achievements.gameObject).transform;
 		list.rowPrefab = Go("AchievementRow", null);
