@@ -10,6 +10,9 @@ public static class Host
 	public static void Boot(string _saveFolder)
 	{
 		Engine.Reset();
+		// the outside services' state lives as long as the process; each boot starts it anew
+		UpsightManager.unlockedRewardEvent = null;
+		NewsGUI.state = News.GuiState.Action;
 		System.IO.Directory.CreateDirectory(_saveFolder);
 		Engine.persistentDataPath = System.IO.Path.GetFullPath(_saveFolder);
 		Scene.Build();

@@ -3,7 +3,7 @@ using System;
 
 public static class UpsightManager
 {
-	public static event Action<UpsightReward> unlockedRewardEvent;
+	public static Action<UpsightReward> unlockedRewardEvent;
 
 	public static void RaiseUnlockedReward(UpsightReward _reward)
 	{

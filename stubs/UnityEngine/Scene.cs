@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
+			// The old scene is torn down as on quitting: OnDisable and OnDestroy, then assets are dropped.
+			foreach (GameObject root in objects.FindAll(go => (object)go.transform.p == null && InScene(go))) DestroyNow(root);
 			foreach (GameObject go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); behaviours.Clear(); pendingStarts.Clear(); running.Clear(); destroys.Clear();
 		}
