@@ -22,7 +22,9 @@ public static partial class Scene
 		farm.cameraArea = Box(Go("cameraArea", root), new Vector3(60, 10, 60));
 		farm.cameraArea.center = new Vector3(0, 20, -20);
 		farm.cameraArea.enabled = false;
-		Go("atmo", root, typeof(AudioSource), typeof(AtmoSoundPlayer)).GetComponent<AudioSource>().clip = new AudioClip();
+		AudioSource atmo = Go("atmo", root, typeof(AudioSource), typeof(AtmoSoundPlayer)).GetComponent<AudioSource>();
+		atmo.clip = new AudioClip();
+		atmo.loop = true;
 		farm.houses = new[] {
 			FarmHouse("house_stable", root, "_lvl_stable", new Vector3(-20, 0, 0)),
 			FarmHouse("house_ridinghall", root, "_lvl_ridinghall", new Vector3(0, 0, 10)),
@@ -45,7 +47,7 @@ public static partial class Scene
 		obj.AddComponent<CameraTarget>();
 		obj.AddComponent<ClickBehaviorZoomTo>();
 		Box(obj, new Vector3(8, 8, 8));
-		obj.AddComponent<Highlight>().uitext = Text("label", obj, _name.Substring(6));
+		obj.AddComponent<Highlight>().uitext = Text("sign", obj, _name.Substring(6));
 		return house;
 	}
 

@@ -7,6 +7,7 @@ public static partial class Scene
 	{
 		GameObject root = Go("MenuController", null, typeof(AudioSource), typeof(MusicTheme));
 		root.GetComponent<AudioSource>().clip = new AudioClip();
+		root.GetComponent<AudioSource>().loop = true;
 		Go("FullscreenRect", root, typeof(FullscreenRect));
 		GameObject menu = Go("uiMenu", root);
 		Text("title", menu, "Horse Farm");
@@ -104,7 +105,7 @@ public static partial class Scene
 		Popup deco = PopupPrefab(PopupType.Decoration);
 		Text("title", deco.gameObject, "Saddle house shop");
 
-		Popup achievements = PopupPrefab(PopupType.Achievements);
+		Popup achievements = PopupPrefab(PopupType.Achievements, true, true);
 		AchievementsPopup list = achievements.gameObject.AddComponent<AchievementsPopup>();
 		list.listRoot = Go("list", achievements.gameObject).transform;
 		list.rowPrefab = Go("AchievementRow", null);

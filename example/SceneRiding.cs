@@ -10,7 +10,7 @@ public static partial class Scene
 		Course(root, ChallengeGroup.Ridinghall, 10, 20, false, WalkType.All, WalkType.All);
 		Course(root, ChallengeGroup.Ridinghall, 10, 15, true, WalkType.Trod, WalkType.Gallop);
 		Course(root, ChallengeGroup.Ridinghall, 60, 20, false, WalkType.All, WalkType.All);
-		Course(root, ChallengeGroup.Outdoor, 10, 20, false, WalkType.All, WalkType.All);
+		Course(root, ChallengeGroup.Outdoor, 10, 20, false, WalkType.Strode, WalkType.Trod, WalkType.Gallop);
 		Course(root, ChallengeGroup.Outdoor, 10, 20, true, WalkType.Gallop, WalkType.Gallop);
 		Course(root, ChallengeGroup.Freeride, 0, 30, false, WalkType.All, WalkType.All);
 		Course(root, ChallengeGroup.ChallengePack, 10, 20, false, WalkType.Strode, WalkType.All);
@@ -32,7 +32,7 @@ public static partial class Scene
 			gate.triggerBox = Box(gate.gameObject, new Vector3(6, 4, 2));
 			gate.triggerBox.center = new Vector3(0, 1, 0);
 			gate.allowedWalkTypes = new[] { _gates[i] };
-			gate.messageLocaId = "GATE_MSG_" + (i + 1);
+			gate.messageLocaId = "GATE_MSG_" + _gates[i].ToString().ToUpper();
 			gate.soundPassedGate = ESound.GatePassed;
 			gate.soundFailedGate = ESound.GateFailed;
 			gate.arrowsToGate = Go("arrows", gate.gameObject);

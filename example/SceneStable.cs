@@ -3,8 +3,6 @@ using UnityEngine;
 
 public static partial class Scene
 {
-	static GameObject strokeStuff;
-
 	static AnimationClip Clip(string _name, float _length)
 	{
 		AnimationClip clip = new AnimationClip();
@@ -19,12 +17,14 @@ public static partial class Scene
 		HorsePrefab horse = root.AddComponent<HorsePrefab>();
 		horse.horseStable = Go("horseStable", root);
 		Animation animation = horse.horseStable.AddComponent<Animation>();
-		animation.clip = Clip("idle", 2f);
+		AnimationClip idle = Clip("idle", 2f);
+		idle.wrapMode = WrapMode.Loop;
+		animation.clip = idle;
 		foreach (string set in new[] { "idle", "stroke", "brush", "wash" })
 			animation.AddClip(set == "idle" ? animation.clip : Clip(set, 1.5f), set);
 		horse.horseStable.AddComponent<AnimationQueue>();
 		horse.horseRide = Go("horseRide", root);
-		horse.strokeGameStuff = strokeStuff ?? (strokeStuff = StrokeStuff());
+		horse.strokeGameStuff = StrokeStuff();
 		return root;
 	}
 
@@ -50,6 +50,7 @@ public static partial class Scene
 		Box(box, new Vector3(4, 4, 4)).center = new Vector3(0, 2, 0);
 		Animation bucket = Go("bucket", box, typeof(Animation)).GetComponent<Animation>();
 		bucket.clip = Clip("bucket_idle", 1f);
+		Go("sponge", box, typeof(Animation)).GetComponent<Animation>().clip = Clip("sponge_idle", 1f);
 		stable.boxPrefab = box;
 
 		GameObject stroke = Go("StrokeMinigame", null, typeof(AudioSource));
@@ -63,9 +64,12 @@ public static partial class Scene
 			Variation(MinigameType.Wash, "cam_stroke", brush, 1000, 120f),
 		};
 		game.gameVariations[1].followUp = true;
-		game.gameVariations[1].followUpType = MinigameType.Stroke;
+		game.gameVariations[1].followUpType = MinigameType.Wash;
 		game.gameVariations[1].staticModelName = "bucket";
 		game.gameVariations[1].staticAni = Clip("bucket_fill", 1f);
+		// ResetAllAnimations follows the chain into each follow-up's static model, so a follow-up has one too
+		game.gameVariations[2].staticModelName = "sponge";
+		game.gameVariations[2].staticAni = Clip("sponge_wipe", 1f);
 		stable.strokePrefab = stroke;
 		return stable.gameObject;
 	}

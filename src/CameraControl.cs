@@ -13,7 +13,6 @@ public class CameraControl : MonoBehaviour
 	public float glideSeconds = 1f;
 
 	static CameraControl instance;
-	CameraTarget lastTarget;
 	Vector3 startPos;
 	Quaternion startRot;
 	Vector3 initialPos;
@@ -42,7 +41,6 @@ public class CameraControl : MonoBehaviour
 
 	public void SetTarget(GameObject _target)
 	{
-		lastTarget = currentTarget;
 		currentTarget = _target.GetComponent<CameraTarget>();
 		startPos = transform.position;
 		startRot = transform.rotation;
@@ -51,7 +49,6 @@ public class CameraControl : MonoBehaviour
 
 	public void InstantlySetTarget(CameraTarget _target)
 	{
-		lastTarget = _target;
 		currentTarget = _target;
 		progress = 1f;
 		transform.position = _target.transform.position;
@@ -64,18 +61,16 @@ public class CameraControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 1 resting at the level's startCamera, 0 resting elsewhere, in between while gliding.
+	/// 1 with the level's startCamera as target; a glide to any other target goes from 1 down to 0
+	/// on arrival (from a house too, so each arrival counts as one).
 	/// </summary>
 	public float GetOverviewFactor()
 	{
-		if (Game.level == null)
+		if (Game.level == null || currentTarget == Game.level.startCamera)
 		{
 			return 1f;
 		}
-		CameraTarget overview = Game.level.startCamera;
-		float from = lastTarget == overview ? 1f : 0f;
-		float to = currentTarget == overview ? 1f : 0f;
-		return Mathf.Lerp(from, to, Eased());
+		return 1f - Eased();
 	}
 
 	public void Overview()
