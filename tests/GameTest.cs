@@ -7,13 +7,19 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Boots the example's scene in a fresh save folder; commands as typed into the example.</summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected readonly string saves = Path.Combine(Path.GetTempPath(), "horsefarm-test-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
 		Host.Boot(saves);
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(saves))
+			Directory.Delete(saves, true);
 	}
 
 	/// <summary>Runs the commands; returns what the last `screen` among them showed.</summary>
