@@ -60,18 +60,12 @@ public class StorePopup : MonoBehaviour
 		{
 			storeHandler.OnProductPurchased(_productId);
 			mc.Notify(LocaManager.GetString("PURCHASE_SUCCESS"));
-			return;
 		}
-
-		for (int i = 0; i < items.Count; i++)
+		else
 		{
-			if (items[i].ProductId == _productId)
-			{
-				buttons[i].SetState(ButtonState.Normal);
-				buttons[i].SetText(LocaManager.GetString(items[i].priceLocaId));
-			}
+			// the notice replaces the shop, so its button is not restored
+			mc.Notify(LocaManager.GetString("PURCHASE_FAILED"));
 		}
-		mc.Notify(LocaManager.GetString("PURCHASE_FAILED"));
 	}
 
 	public void OnRestoreClicked(EventInfo _info)
