@@ -66,7 +66,6 @@ namespace UnityEngine
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length => (object)clip == null ? 0 : clip.length;
-		public float normalizedTime { get => length > 0 ? time / length : 0; set { time = value * length; } }
 		internal void Stop() { enabled = false; time = 0; }
 	}
 
@@ -88,7 +87,6 @@ namespace UnityEngine
 			if (s == null) states.Add(s = new AnimationState { name = newName, wrapMode = clip.wrapMode });
 			s.clip = clip;
 		}
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public bool Play(PlayMode mode = PlayMode.StopSameLayer) => (object)m_clip != null && Play(m_clip.name, mode);
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
 		{
@@ -98,7 +96,6 @@ namespace UnityEngine
 			if (!s.enabled) { s.time = 0; s.enabled = true; }
 			return true;
 		}
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
 		public void Stop() { foreach (AnimationState s in states) s.Stop(); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Stop(); }
 		public bool isPlaying => states.Exists(s => s.enabled);
@@ -132,7 +129,6 @@ namespace UnityEngine
 		public bool isPlaying => playing && (object)clip != null && (loop || Time.time - startTime < clip.length);
 		public void Play() { playing = (object)clip != null; startTime = Time.time; }
 		public void Stop() => playing = false;
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
 
 	public class ParticleSystem : Component
@@ -182,13 +178,9 @@ namespace UnityEngine
 	{
 		internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
 		public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return prefs.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) => prefs[key] = value;
-		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static void SetString(string key, string value) => prefs[key] = value;
-		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void DeleteKey(string key) => prefs.Remove(key);
 		public static void Save() { }
 	}
 }

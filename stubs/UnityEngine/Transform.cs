@@ -43,8 +43,6 @@ namespace UnityEngine
 			set { localRotation = (object)p == null ? value : Quaternion.Inverse(p.rotation) * value; }
 		}
 		public Vector3 lossyScale => (object)p == null ? localScale : Vector3.Scale(p.lossyScale, localScale);
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
@@ -76,7 +74,5 @@ namespace UnityEngine
 			if ((object)p != null) v = p.InverseTransformPoint(v);
 			return Vector3.Scale(Inv(localScale), Quaternion.Inverse(localRotation) * (v - localPosition));
 		}
-		public Vector3 TransformDirection(Vector3 v) => rotation * v;
-		public Vector3 InverseTransformDirection(Vector3 v) => Quaternion.Inverse(rotation) * v;
 	}
 }
