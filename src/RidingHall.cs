@@ -193,14 +193,19 @@ public class RidingHall : HouseInside
 	}
 
 	/// <summary>
-	/// From the overview, or with no course running, back to the farm; during a ride (results
-	/// included) back to the overview.
+	/// From the overview, or with no course running, back to the farm (from a free ride to the ride
+	/// selection); during a ride (results included) back to the overview.
 	/// </summary>
 	public override void OnBack()
 	{
 		Popup popup = Game.GetMenuController().GetPopup();
 		if (course == null || (popup != null && popup.type == PopupType.ChallengeOverview))
 		{
+			if (challengeGroup == ChallengeGroup.Freeride || challengeGroup == ChallengeGroup.FreerideBeach || challengeGroup == ChallengeGroup.FreerideWestern)
+			{
+				Game.ShowFreerideSelection();
+				return;
+			}
 			base.OnBack();
 		}
 		else

@@ -182,12 +182,4 @@ public class FarmTests : GameTest
 		Assert.DoesNotContain("sign: stable", Screen());
 		Assert.Contains("sign: stable", Run("click ContinueButton", "frames 3", "screen"));
 	}
-
-	[Fact]
-	public void ShowFreerideSelectionLoadsTheRideSelection()
-	{
-		NewGame();
-		Game.ShowFreerideSelection();
-		Assert.Contains("level: _lvl_rideselection", Run("frames 10", "screen"));
-	}
 }

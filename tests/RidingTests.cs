@@ -234,9 +234,18 @@ public class RidingTests : GameTest
 		Run("click BackButton", "frames 20");
 		Assert.True(Logged("Upsight: placement ausritt_beendet"));
 
-		Revisit("house_rideselection");
-		Run("click FreerideIcon", "frames 40");
+		Run("click BackToFarmButton", "frames 60", "click FreerideIcon", "frames 40");
 		Assert.IsType<RidingHall>(Game.level);
+	}
+
+	[Fact]
+	public void BackFromAFreeRideLeadsToTheRideSelectionAndOnToTheFarm()
+	{
+		NewGame();
+		Own(InAppType.Freeride);
+		Run("click house_rideselection", "frames 60", "click FreerideIcon", "frames 40", "click ContinueButton", "frames 20");
+		Assert.Contains("level: _lvl_rideselection", Run("click BackToFarmButton", "frames 60", "screen"));
+		Assert.Contains("level: _lvl_farm", Run("click BackToFarmButton", "frames 60", "screen"));
 	}
 
 	[Fact]
