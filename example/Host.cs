@@ -16,7 +16,7 @@ public static class Host
 		System.IO.Directory.CreateDirectory(_saveFolder);
 		Engine.persistentDataPath = System.IO.Path.GetFullPath(_saveFolder);
 		Scene.Build();
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 10; i++)
 			Engine.Frame();
 	}
 
@@ -34,8 +34,13 @@ public static class Host
 			break;
 		case "click":
 			GameObject obj = FindActive(a[1]);
+			BoxCollider box = obj != null ? obj.GetComponent<BoxCollider>() : null;
 			if (obj == null)
 				Console.WriteLine("no active object " + a[1]);
+			else if (!OnScreen(obj.transform))
+				Console.WriteLine("not on screen: " + a[1]);
+			else if (box != null && !box.enabled)
+				Console.WriteLine("collider off: " + a[1]);
 			else
 				Engine.Click(obj);
 			break;
@@ -116,7 +121,17 @@ public static class Host
 			FindActive(child, _name, _found);
 	}
 
-	/// <summary>The level, the open popup, the camera target, the fade, and each visible text and button.</summary>
+	/// <summary>The object's UI point (position plus offset of each UIElement up its parents) is on the screen.</summary>
+	static bool OnScreen(Transform _t)
+	{
+		Vector2 point = Vector2.zero;
+		for (Transform t = _t; t != null; t = t.parent)
+			foreach (UIElement element in t.GetComponents<UIElement>())
+				point += element.position + element.offset;
+		return point.x >= 0 && point.x < UnityEngine.Screen.width && point.y >= 0 && point.y < UnityEngine.Screen.height;
+	}
+
+	/// <summary>The level, the open popup, the camera target, the fade, and each text and button on the screen.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -135,7 +150,7 @@ public static class Host
 
 	static void Describe(Transform _t, StringBuilder _sb)
 	{
-		if (!_t.gameObject.activeInHierarchy)
+		if (!_t.gameObject.activeInHierarchy || !OnScreen(_t))
 			return;
 		UIButton button = _t.GetComponent<UIButton>();
 		UITextField text = _t.GetComponent<UITextField>();

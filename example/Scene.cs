@@ -75,6 +75,7 @@ public static partial class Scene
 	static Popup PopupPrefab(PopupType _type, bool _close = true, bool _pause = false)
 	{
 		GameObject root = Go("Popup" + _type, null, typeof(UIElement));
+		root.GetComponent<UIElement>().position = new Vector2(512, 384);
 		if (!_pause)
 			root.AddComponent<UIAnimation>();
 		Popup popup = root.AddComponent<Popup>();

@@ -1,5 +1,6 @@
 // Stands in for the billing plug-in's store: its StoreItemComponent children are the products.
-// Nothing is paid; purchase and restore answer on a later frame.
+// Nothing is paid; purchase and restore answer on a later frame. Only a test's own SetProductAmount
+// owns a product, which a restore then reports as restored.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,6 +75,14 @@ public class ItemStore : MonoBehaviour
 	IEnumerator AnswerRestore(OnRestoreComplete _callback)
 	{
 		yield return null;
-		_callback(true, 0);
+		int numRestored = 0;
+		foreach (int amount in amounts.Values)
+		{
+			if (amount > 0)
+			{
+				numRestored++;
+			}
+		}
+		_callback(true, numRestored);
 	}
 }

@@ -129,7 +129,7 @@ public class FarmTests : GameTest
 		Assert.Contains("popup: QuickBuy", Host.Screen());
 		Assert.Contains("[BuyButton: 0.99]\n", Host.Screen());
 		Assert.True(Logged("ItemStore: restore"));
-		string shown = Screen();
+		string shown = Run("frames 6", "screen");
 		Assert.Contains("popup: Notify", shown);
 		Assert.Contains("text: There was nothing to restore.", shown);
 		// the camera rests at the house; the next house is entered on arrival

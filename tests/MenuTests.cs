@@ -104,6 +104,7 @@ public class MenuTests : GameTest
 		Assert.Contains("text: Thank you for your purchase!", Run("click ContinueButton", "frames 10", "click ShopButton", "click BuyButton#2", "frames 3", "screen"));
 		Assert.True(Logged("Flurry: InApps_Bought IAP=IAP_Outdoor"));
 		Assert.True(Logged("Flurry: InApp_Level IAP_Outdoor_Bought=0"));
+		Assert.Contains("text: Your purchases were restored.", Run("click ContinueButton", "frames 10", "click ShopButton", "click RestoreButton", "frames 3", "screen"));
 	}
 
 	[Fact]
@@ -115,7 +116,7 @@ public class MenuTests : GameTest
 		Run("click CloseButton", "frames 2");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(OpenPopup);
-		Assert.Contains("title: Saddle house shop", Run("click DecoShopButton", "click CloseButton", "frames 2", "screen"));
+		Assert.Contains("popup: Decoration", Run("click DecoShopButton", "frames 6", "click CloseButton", "frames 2", "screen"));
 		Assert.Contains("popup: none", Run("frames 5", "screen"));
 		Assert.Contains("popup: MainMenu", Run("click HomeButton", "frames 10", "click PlayButton", "frames 5", "click CloseButton", "frames 8", "screen"));
 	}
@@ -186,14 +187,14 @@ public class MenuTests : GameTest
 		Answer.calls = 0;
 		MenuController mc = Game.GetMenuController();
 		mc.Confirm("Sell the horse?", target, "OnYes", "");
-		Assert.Contains("text: Sell the horse?", Screen());
+		Assert.Contains("text: Sell the horse?", Run("frames 6", "screen"));
 		Run("click YesButton", "frames 10");
 		Assert.Equal(1, Answer.calls);
 		Assert.Equal(PopupType.Confirm, OpenPopup.type);
 		Run("click NoButton", "frames 10");
 		Assert.Null(OpenPopup);
 		mc.Notify("Saved.", target, "OnYes");
-		Assert.Contains("text: Saved.", Run("click ContinueButton", "screen"));
+		Assert.Contains("text: Saved.", Run("frames 6", "click ContinueButton", "screen"));
 		Assert.Equal(2, Answer.calls);
 	}
 

@@ -75,7 +75,7 @@ public class RidingTests : GameTest
 	{
 		Enter();
 		HorseManager.GetHorse().energy = 9.9f;
-		Assert.Contains("needs more energy", Run("click ChallengeSlot(Clone)", "screen"));
+		Assert.Contains("needs more energy", Run("click ChallengeSlot(Clone)", "frames 6", "screen"));
 		Assert.Contains("popup: ChallengeOverview", Run("click ContinueButton", "frames 20", "screen"));
 
 		HorseManager.GetHorse().energy = 10;
@@ -158,7 +158,7 @@ public class RidingTests : GameTest
 		Place(0, 0);
 		Place(1, 0);
 		RidingResult first = Save.GetChallengeInfoForCurrentHorse(0).best;
-		Run("click BackButton", "frames 20", "click ChallengeSlot(Clone)");
+		Run("frames 6", "click BackButton", "frames 20", "click ChallengeSlot(Clone)");
 		Place(0, 0);
 		Run("frames 400");
 		Place(1, 0);
@@ -231,7 +231,7 @@ public class RidingTests : GameTest
 		Run("click ChallengeSlot(Clone)");
 		Place(0, 0);
 		Place(1, 0);
-		Run("click BackButton", "frames 20");
+		Run("frames 6", "click BackButton", "frames 20");
 		Assert.True(Logged("Upsight: placement ausritt_beendet"));
 
 		Run("click BackToFarmButton", "frames 60", "click FreerideIcon", "frames 40");

@@ -68,6 +68,17 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
+	public void SlotClickedBeforeTheListIsOnTheScreenReachesNothing()
+	{
+		NewGame();
+		Save.m_xp = 30;
+		Run("click HomeButton", "frames 10", "click PlayButton", "click SlotButton0");
+		Assert.Equal(30, File(0).m_xp);
+		Assert.Contains("level: _lvl_farm", Run("frames 10", "click SlotButton0", "frames 10", "screen"));
+		Assert.Equal(30, Save.m_xp);
+	}
+
+	[Fact]
 	public void DeleteAsksFirstAndDeletingLastSaveStartsNewGame()
 	{
 		NewGame();
@@ -76,7 +87,8 @@ public class SaveTests : GameTest
 		System.IO.File.Copy(Path.Combine(saves, "savegame_0.xml"), Path.Combine(saves, "savegame_1.xml"));
 		string shown = Run("click PlayButton", "frames 10", "click DeleteButton1", "frames 2", "screen");
 		Assert.Contains("title: Really delete this farm?", shown);
-		shown = Run("click NoButton", "frames 2", "screen");
+		Assert.DoesNotContain("[SlotButton", shown);
+		shown = Run("click SlotButton0", "click NoButton", "frames 2", "screen");
 		Assert.DoesNotContain("Really delete", shown);
 		Assert.True(SaveGameManager.DoesFileExist("savegame_1.xml"));
 

@@ -55,6 +55,14 @@ public class StableTests : GameTest
 	}
 
 	[Fact]
+	public void ABoxWhoseColliderIsOffCannotBeTapped()
+	{
+		Enter();
+		Assert.Contains("camera: box_0", Run("click box_0", "frames 30", "click box_1", "frames 30", "screen"));
+		Assert.Equal(0, Save.activeHorseSlot);
+	}
+
+	[Fact]
 	public void SwipesGoToTheNeighbourBoxAndUpToTheOverview()
 	{
 		Enter();
@@ -161,7 +169,7 @@ public class StableTests : GameTest
 		Assert.False(Logged("minigame is active: Wash"));
 		Assert.Contains("popup: InfoText | camera: cam_stroke", Run("frames 20", "screen"));
 		Assert.True(Logged("minigame is active: Wash"));
-		Assert.Contains("popup: MinigameSelection | camera: box_1", Run("click ContinueButton", "frames 5", "key Escape", "frames 40", "screen"));
+		Assert.Contains("popup: MinigameSelection | camera: box_1", Run("frames 6", "click ContinueButton", "frames 5", "key Escape", "frames 40", "screen"));
 	}
 
 	[Fact]

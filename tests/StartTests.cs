@@ -17,4 +17,14 @@ public class StartTests : GameTest
 		Run("key Escape");
 		Assert.True(Engine.quit);
 	}
+
+	[Fact]
+	public void TheFirstPlayEventIsSentOnceAcrossLaunchesWithOneSaveFolder()
+	{
+		Run("click PlayButton", "frames 10");
+		Assert.True(Logged("Adjust: StartScreen_PlayButton"));
+		Host.Boot(saves);
+		Run("click PlayButton", "frames 10");
+		Assert.False(Logged("Adjust: StartScreen_PlayButton"));
+	}
 }

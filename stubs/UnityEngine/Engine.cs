@@ -30,7 +30,6 @@ namespace UnityEngine
 			Screen.orientation = ScreenOrientation.LandscapeLeft;
 			LightmapSettings.lightProbes = null;
 			Random.rng = new System.Random(0);
-			PlayerPrefs.prefs.Clear();
 			quit = false;
 			log.Clear();
 		}

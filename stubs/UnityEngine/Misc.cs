@@ -174,13 +174,29 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 
+	/// <summary>Kept in a file in the save folder, written at each change, so values last between launches.</summary>
 	public static class PlayerPrefs
 	{
-		internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
-		public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { object v; return prefs.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
-		public static void SetInt(string key, int value) => prefs[key] = value;
-		public static void SetString(string key, string value) => prefs[key] = value;
-		public static void Save() { }
+		static string file => Path.Combine(Engine.persistentDataPath, "playerprefs.txt");
+		static Dictionary<string, int> Read()
+		{
+			Dictionary<string, int> prefs = new Dictionary<string, int>();
+			if (File.Exists(file))
+				foreach (string line in File.ReadAllLines(file))
+				{
+					int at = line.LastIndexOf('=');
+					prefs[line.Substring(0, at)] = int.Parse(line.Substring(at + 1));
+				}
+			return prefs;
+		}
+		public static int GetInt(string key, int defaultValue = 0) { int v; return Read().TryGetValue(key, out v) ? v : defaultValue; }
+		public static void SetInt(string key, int value)
+		{
+			Dictionary<string, int> prefs = Read();
+			prefs[key] = value;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, int> pref in prefs) lines.Add(pref.Key + "=" + pref.Value);
+			File.WriteAllLines(file, lines);
+		}
 	}
 }
