@@ -50,7 +50,6 @@ public static partial class Scene
 		Box(box, new Vector3(4, 4, 4)).center = new Vector3(0, 2, 0);
 		Animation bucket = Go("bucket", box, typeof(Animation)).GetComponent<Animation>();
 		bucket.clip = Clip("bucket_idle", 1f);
-		Go("sponge", box, typeof(Animation)).GetComponent<Animation>().clip = Clip("sponge_idle", 1f);
 		stable.boxPrefab = box;
 
 		GameObject stroke = Go("StrokeMinigame", null, typeof(AudioSource));
@@ -67,9 +66,6 @@ public static partial class Scene
 		game.gameVariations[1].followUpType = MinigameType.Wash;
 		game.gameVariations[1].staticModelName = "bucket";
 		game.gameVariations[1].staticAni = Clip("bucket_fill", 1f);
-		// ResetAllAnimations follows the chain into each follow-up's static model, so a follow-up has one too
-		game.gameVariations[2].staticModelName = "sponge";
-		game.gameVariations[2].staticAni = Clip("sponge_wipe", 1f);
 		stable.strokePrefab = stroke;
 		return stable.gameObject;
 	}

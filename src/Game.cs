@@ -222,9 +222,9 @@ public class Game : MonoBehaviour, IStoreUpdateHandler
 			return;
 
 		MinigameInfo[] minigames = HorseManager.GetHorse().minigames;
-		// Multiplying by timeScale means cooldowns stop while a pausing popup has set the scale to
-		// 0.
-		float delta = Time.deltaTime * Time.timeScale;
+		// Time.deltaTime is already scaled, so cooldowns stop while a pausing popup has set the
+		// scale to 0.
+		float delta = Time.deltaTime;
 
 		for (int i = 0; i < minigames.Length; ++i)
 		{

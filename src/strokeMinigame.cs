@@ -211,11 +211,15 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 	void ResetAllAnimations(MinigameVariation _variation)
 	{
 		string modelName = _variation.staticModelName;
-		GameObject staticModel = Utils.FindTransformInChildren(currentBox.transform, modelName).gameObject;
-		Animation animation = staticModel.GetComponent<Animation>();
-		if (animation != null && animation[STROKE_ANIM_NAME] != null)
+		// A follow-up without a static model has nothing to reset, but the chain goes on past it.
+		if (modelName != string.Empty)
 		{
-			animation[STROKE_ANIM_NAME].time = _variation.reverseAni? 1f : 0;
+			GameObject staticModel = Utils.FindTransformInChildren(currentBox.transform, modelName).gameObject;
+			Animation animation = staticModel.GetComponent<Animation>();
+			if (animation != null && animation[STROKE_ANIM_NAME] != null)
+			{
+				animation[STROKE_ANIM_NAME].time = _variation.reverseAni? 1f : 0;
+			}
 		}
 		if (_variation.followUp)
 		{
@@ -278,6 +282,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
 		Debug.Log("got stroke focus");
 		gameActive = true;
 		hasFocus = true;
+		brushImage.gameObject.SetActive(true);
 		audio.clip = currentVariation.sound;
 		audio.loop = true;
 	}

@@ -83,6 +83,11 @@ public class StableTests : GameTest
 		Assert.Contains("progressBar: 0%", shown);
 		Assert.True(GameObject.Find("hitbox_body") != null && GameObject.Find("hitbox_legs") == null);
 		Assert.Equal("stroke", GameObject.Find("box_1").GetComponentInChildren<AnimationQueue>().GetCurrentAnim().animName);
+		GameObject brush = GameObject.FindObjectOfType<StrokeMinigame>().transform.Find("brush(Clone)").gameObject;
+		FingerGestures.RaiseDragBegin(0, Vector2.zero, Vector2.zero);
+		Assert.True(brush.activeSelf); // shown while the finger strokes
+		FingerGestures.RaiseDragEnd(0, Vector2.zero);
+		Assert.False(brush.activeSelf);
 		Assert.Contains("popup: InfoImage", Run("click InfoButton", "screen"));
 		Assert.Contains("progressBar: 61%", Run("click CloseButton", "frames 5", Drag, "screen"));
 		Assert.Contains("popup: Achievements", Run(Drag, "frames 5", "screen"));
@@ -164,6 +169,7 @@ public class StableTests : GameTest
 		Enter();
 		Save.AddXp(10);
 		Play("Brush");
+		Assert.False(ClickBehaviorZoomTo.isEnabled); // the setup got past the follow-up, which has no static model
 		Assert.Contains("camera: tempTarget", Run(Drag, Drag, "frames 8", "click CloseButton", "screen")); // the camera stays put
 		Assert.True(Logged("StrokeGameActive -> TempTarget"));
 		Assert.False(Logged("minigame is active: Wash"));
