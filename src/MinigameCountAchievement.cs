@@ -9,11 +9,11 @@ public class MinigameCountAchievement : Achievement
 
 	public override void Init()
 	{
-		// The loca id comes from the first type only; despite the name it is upper case, e.g.
-		// "AC_MINIGAME_" plus the first type's name.
-		string lowerCaseName = minigameTypes[0].ToString().ToUpper();
-		nameLocaId = "AC_MINIGAME_" + lowerCaseName;
-		descriptionLocaId = "ACD_MINIGAME_" + lowerCaseName;
+		// The loca id comes from the first type only, e.g. "AC_MINIGAME_" plus the first type's
+		// name in upper case.
+		string upperCaseName = minigameTypes[0].ToString().ToUpper();
+		nameLocaId = "AC_MINIGAME_" + upperCaseName;
+		descriptionLocaId = "ACD_MINIGAME_" + upperCaseName;
 
 		if (pony)
 		{
