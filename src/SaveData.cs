@@ -27,7 +27,7 @@ public class SaveData : ISaveGame
 	public RidingChallengeInfo[] ponyRiding = new RidingChallengeInfo[] {};
 	public bool[] unlockedChallenges;
 	
-	public bool[] hasSeenRiding = new bool[6]; // 6 = number of ride types
+	public bool[] hasSeenRiding = new bool[(int)ChallengeGroup.COUNT]; // one per ride type (ChallengeGroup)
 	public bool hasSeenStable;
 	public bool hasSeenEnergyFullMessage;
 	public bool hasSeenWelcomeMessage;
@@ -46,12 +46,12 @@ public class SaveData : ISaveGame
 	
 	public void SavegameMigration()
 	{
-		// Resizes to exactly six entries, keeping at most the first six old flags.
-		if(hasSeenRiding.Length != 6)
+		// Resizes to exactly one entry per ride type, keeping at most that many old flags.
+		if(hasSeenRiding.Length != (int)ChallengeGroup.COUNT)
 		{
 			Debug.LogWarning("savegame migration: updating hasSeenRiding");
 			
-			bool[] update = new bool[6];
+			bool[] update = new bool[(int)ChallengeGroup.COUNT];
 			for(int i=0; i < hasSeenRiding.Length && i < update.Length; i++)
 			{
 				update[i] = hasSeenRiding[i];
